@@ -18,7 +18,7 @@ public static class Program
 	{
 		CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
 		Start ();
-		Console.WriteLine ("Type frames to run (50 a second), axes held and presses: 1 start, 200, 60 Vertical=1");
+		Console.WriteLine ("Type frames to run (50 a second), axes and presses: 1 start");
 		for (string line; (line = Console.ReadLine ()) != null;)
 			Console.WriteLine (Play (line));
 	}
@@ -49,10 +49,10 @@ public static class Program
 	/// Runs frames with axes held (NAME=VALUE, _ for a space) and presses on the first; start is the menu's button.
 	public static string Play (string line)
 	{
-		string [] words = line.Replace ('_', ' ').Split (' ', StringSplitOptions.RemoveEmptyEntries);
+		string [] words = line.Split (' ', StringSplitOptions.RemoveEmptyEntries);
 		if (words.Length == 0 || !int.TryParse (words [0], out int frames))
 			return "Begin with a number of frames, as in: 60 Vertical=1 Jump";
-		foreach (string [] word in words.Skip (1).Select (w => w.Split ('=')))
+		foreach (string [] word in words.Skip (1).Select (w => w.Replace ('_', ' ').Split ('=')))
 		{
 			if (word.Length == 2)
 				Input.axes [word [0]] = float.TryParse (word [1], CultureInfo.InvariantCulture, out float value) ? value : 0;
@@ -70,7 +70,7 @@ public static class Program
 		return $"t={Time.time:0.00} {scene} player=({body.x:0.00}, {body.y:0.00}, {body.z:0.00}) grounded={PlayerController.grounded} dead={PlayerController.dead}"
 			+ $" world={PlayerController.state}/{PlayerController.vstate} keys={Object.FindObjectsOfType <KeyBehaviour> ().Length} locked={door && door.lockedDoors [0].activeSelf}"
 			+ $" hinge={MathF.Atan2 (hinge.x, hinge.z) * 180 / MathF.PI:0} NoiseFade={Shader.globals.GetValueOrDefault ("NoiseFade"):0.00} LightSwitch={Shader.globals.GetValueOrDefault ("LightSwitch")}"
-			+ $" text='{LevelManager.singleton.textMesh.Text}' themes={music.themeA.volume:0.00}/{music.themeB.volume:0.00}/{music.upthemeA.volume:0.00}/{music.upthemeB.volume:0.00} cursor={Cursor.lockState}";
+			+ $" text='{LevelManager.singleton.textMesh.Text}' themes={music.themeA.volume}/{music.themeB.volume}/{music.upthemeA.volume}/{music.upthemeB.volume} cursor={Cursor.lockState}";
 	}
 
 	static Transform Make (string name, Transform parent = null, Vector3 position = default)
@@ -83,7 +83,6 @@ public static class Program
 
 	static T Add <T> (string name, Transform parent = null, Vector3 position = default) where T : Component => Make (name, parent, position).gameObject.AddComponent <T> ();
 
-	/// A blank placeholder: two clips with a name and nothing else.
 	static PlaySFX Sound (string name, Component parent)
 	{
 		PlaySFX sound = Add <PlaySFX> (name, parent.transform);

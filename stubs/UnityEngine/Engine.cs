@@ -51,7 +51,6 @@ public static class Engine
 		internal IEnumerator body;
 		float wake;
 
-		/// yield null waits a frame; a routine ends with its owner.
 		internal void Resume ()
 		{
 			if (Time.time < wake)

@@ -6,7 +6,7 @@ namespace UnityEngine;
 
 public class AudioSource : Behaviour
 {
-	/// The names of the clips played, in order; each also prints a line.
+	/// The names of the clips played, in order.
 	public static List <string> played = new List <string> ();
 	public float volume = 1;
 	public float pitch = 1;

@@ -15,6 +15,7 @@ public record struct Vector3 (float x, float y, float z)
 	public Vector3 normalized => sqrMagnitude > 0 ? this * (1 / MathF.Sqrt (sqrMagnitude)) : this;
 
 	public static float SqrMagnitude (Vector3 vector) => vector.sqrMagnitude;
+	public override string ToString () => $"({x}, {y}, {z})";
 
 	public static Vector3 operator + (Vector3 a, Vector3 b) => new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z);
 	public static Vector3 operator - (Vector3 a, Vector3 b) => a + -b;
@@ -64,7 +65,6 @@ public static class Random
 	public static float Range (float min, float max) => min + (max - min) * System.Random.Shared.NextSingle ();
 }
 
-/// The frame loop advances time by a fixed step.
 public static class Time
 {
 	public static float deltaTime = 0.02f;
