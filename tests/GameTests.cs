@@ -228,7 +228,12 @@ public class GameTests
 	{
 		Play ("1");
 		PlaySFX key = MusicManager.singleton.key;
-		float [] pitches = Enumerable.Range (0, 100).Select (i => { key.Play (); return key.GetComponent <AudioSource> ().pitch; }).ToArray ();
+		float [] pitches = new float [100];
+		for (int i = 0; i < pitches.Length; i++)
+		{
+			key.Play ();
+			pitches [i] = key.GetComponent <AudioSource> ().pitch;
+		}
 		Assert.InRange (pitches.Min (), 0.9, 0.95);
 		Assert.InRange (pitches.Max (), 1.05, 1.1);
 		Assert.Equal (new [] { "key 1", "key 2" }, AudioSource.played.Distinct ().Order ());
