@@ -25,11 +25,15 @@ public class LevelManager : Monoton <LevelManager>
 
 	public static void ReloadLevel ()
 	{
+		if (transitionTimer.running)
+			return;
 		singleton.StartCoroutine (LoadLevel (currentLevel));
 	}
 
 	public static void LoadNextLevel ()
 	{
+		if (transitionTimer.running)
+			return;
 		currentLevel ++;
 		singleton.StartCoroutine (LoadLevel (currentLevel));
 	}

@@ -93,12 +93,12 @@ public class MusicManager : Monoton <MusicManager>
 		{
 			yield return null;
 
-			// Over 0.3 seconds, the A and B volumes move by time01 from their start levels. With
-			// state 1, A falls from 1 to 0 and B rises from 0 to 1.
-			singleton.themeA.volume = Mathf.Abs (state - timer.time01);
-			singleton.themeB.volume = Mathf.Abs (1f - state - timer.time01);
-			singleton.upthemeA.volume = Mathf.Abs (state - timer.time01);
-			singleton.upthemeB.volume = Mathf.Abs (1f - state - timer.time01);
+			// Over 0.3 seconds, the A and B volumes move by time01 from their start levels, scaled
+			// by mood. With state 1, A falls from 1 to 0 and B rises from 0 to 1.
+			singleton.themeA.volume = Mathf.Abs (state - timer.time01) * stand;
+			singleton.themeB.volume = Mathf.Abs (1f - state - timer.time01) * stand;
+			singleton.upthemeA.volume = Mathf.Abs (state - timer.time01) * up;
+			singleton.upthemeB.volume = Mathf.Abs (1f - state - timer.time01) * up;
 		} while (timer.running);
 
 		// The final volumes are scaled by mood. A plays in state 0 and B in state 1.

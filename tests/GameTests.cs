@@ -220,6 +220,7 @@ public class GameTests
 		Assert.Equal (0, Played ("shift"));
 		Play ("2");
 		Assert.Equal (1, Played ("shift"));
+		Assert.Contains ("/0/0 cursor", Play ("5"));
 		Assert.Contains ("themes=0/1/0/0", Play ("20"));
 	}
 
