@@ -36,7 +36,7 @@ public class PlayerController :  MonoBehaviour
 	public static bool grounded;
 
 	Timer deathTimer = (Timer) 3f;
-	Timer cayote = (Timer) 0.2f;
+	Timer coyote = (Timer) 0.2f;
 	Timer transitionTimer = (Timer) 2f;
 
 	public PlaySFX deathNoise;
@@ -90,23 +90,23 @@ public class PlayerController :  MonoBehaviour
 				cameraRotation = -cameraRotation;
 			}
 			
-			bool temp = grounded;
+			bool wasGrounded = grounded;
 			// The ray runs from the eye down the body's own up axis, so it works in both worlds.
 			grounded = Physics.Raycast (camera.position, -transform.up, out RaycastHit hitInfo, height + overshoot, groundMask);
 			
-			if (!temp && grounded)
+			if (!wasGrounded && grounded)
 				land.Play ();
 			
 			if (grounded)
 			{
 				// Restarts while grounded, so a jump stays allowed for 0.2 seconds after leaving
 				// an edge.
-				cayote.Start ();
+				coyote.Start ();
 			}
 			
 			if (Input.GetButtonDown ("Jump"))
 			{
-				if (grounded || cayote.running)
+				if (grounded || coyote.running)
 				{
 					// The lift is just past overshoot, 0.01, so the ground ray misses next frame
 					// and the jump is not cancelled.
