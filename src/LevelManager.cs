@@ -81,10 +81,10 @@ public class LevelManager : Monoton <LevelManager>
 		do
 		{
 			yield return null;
-			// For example, a ten-letter name at time01 0.5 shows five letters. z never goes past
-			// Length as long as time01 stays within 0 to 1.
-			int z = Mathf.RoundToInt (t.time01 * name.Length);
-			textMesh.Text = name.Substring (0, z);
+			// For example, a ten-letter name at time01 0.5 shows five letters, and letters never goes
+			// past Length as long as time01 stays within 0 to 1.
+			int letters = Mathf.RoundToInt (t.time01 * name.Length);
+			textMesh.Text = name.Substring (0, letters);
 		} while (t.running);
 		
 		yield return new WaitForSeconds (1.3f);
