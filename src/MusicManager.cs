@@ -44,12 +44,9 @@ public class MusicManager : Monoton <MusicManager>
 		float sua = singleton.upthemeA.volume;
 		float sub = singleton.upthemeB.volume;
 
-		float ts = stand;
-		float tu = up;
-
-		float tsa = ts;
+		float tsa = stand;
 		float tsb = 0f;
-		float tua = tu;
+		float tua = up;
 		float tub = 0f;
 
 		Timer timer = (Timer) 0.5f;
